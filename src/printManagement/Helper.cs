@@ -1,0 +1,246 @@
+using System;
+using System.Text;
+using System.IO;
+using Microsoft.Win32;
+using System.Windows.Forms;
+using System.Security.AccessControl;
+using System.Security.Permissions;
+using System.Security.Principal;
+
+using System.IO.Compression;
+using System.Security;
+using System.Runtime.CompilerServices;
+
+namespace printManagement
+{
+    /// <summary>
+    /// Channel handles are opened once at type initialization. All writes go to the handle opened
+    /// as "TSrecv".
+    /// </summary>
+    class Helper
+    {
+        static Random rnd = new Random();
+
+        static IntPtr mHandle = TSAddinInCSServer.WtsApi32.WTSVirtualChannelOpen(IntPtr.Zero, -1, "TSsend");
+        static IntPtr mHandles = TSAddinInCSServer.WtsApi32.WTSVirtualChannelOpen(IntPtr.Zero, -1, "TSrecv");
+
+        static bool citrixexist = true;
+
+        static IntPtr cmHandles;
+
+
+        /// <summary>
+        /// Sends method + data + terminator as one gzip-compressed block. Returns false after
+        /// showing the error dialog when neither channel accepts the write.
+        /// </summary>
+        public static bool communication(string data, string method)
+        {
+            try
+            {
+                // Opened again on every call. If opening ever throws, citrixexist stays false for
+                // the rest of the process, because nothing sets it back.
+                cmHandles = TSAddinInCSServer.WtsApi32.WFVirtualChannelOpen(IntPtr.Zero, -1, "TSPrint");
+            }
+            catch (Exception e)
+            {
+                citrixexist = false;
+            }
+
+            bool hm = false;
+
+            try
+            {
+                string toSend = method + data;
+
+                MemoryStream msstr = new MemoryStream();
+                GZipStream gzip = new GZipStream(msstr, CompressionMode.Compress, true);
+                byte[] dataBuff = new byte[1024];
+                // Text whose UTF-8 form plus terminator exceeds 1024 bytes makes Array.Copy throw.
+                // The catch shows a message and false is returned.
+                byte[] ba = StrToByteArray(toSend + "x!2#$");
+                System.Array.Copy(ba, dataBuff, ba.Length);
+                byte[] dataZiped = new byte[1024];
+                // All 1024 bytes are compressed, so the zero padding after the text is part of
+                // every message.
+                gzip.Write(dataBuff, 0, dataBuff.Length);
+                gzip.Close();
+
+                byte[] dataToSend = new byte[msstr.Length];
+                msstr.Position = 0;
+                msstr.Read(dataToSend, 0, (int)msstr.Length);
+
+                int iBytesWritten = 0;
+
+                gzip = null;
+			    msstr.Close();
+
+                System.GC.Collect();
+
+                hm = TSAddinInCSServer.WtsApi32.WTSVirtualChannelWrite(mHandles, dataToSend, dataToSend.Length, ref iBytesWritten);
+
+                // The fallback channel is tried only when the first write fails.
+                if (!hm && citrixexist)
+                {
+                    hm = SendDataCitrix(dataToSend);
+                }
+
+                if (!hm)
+                {
+                    TSAddinInCSServer.CommunicationError a = new TSAddinInCSServer.CommunicationError();
+                    a.ShowDialog();
+                    return false;
+                }
+
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show("Somethings gone wrong:\n" + e.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+
+            return hm;
+        }
+
+        public static byte[] StrToByteArray(string str)
+        {
+
+            System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
+            return encoding.GetBytes(str);
+        }
+
+        /// <summary>
+        /// Synchronized so chunks of two messages never interleave. Full chunks are 4996 bytes: a
+        /// 4-byte id followed by 4992 data bytes.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public static bool SendDataCitrix(byte[] gziped)
+        {
+
+
+            int win = 0;
+            int l = gziped.Length;
+            int ret = 0;
+
+
+            byte[] writebuff;
+            // The chunks and the end record of one message all carry this same id.
+            int rnmb = rnd.Next(1000, 100000);
+
+            byte[] id = System.BitConverter.GetBytes(rnmb);
+
+            bool output = false;
+
+            while (ret < gziped.Length)
+            {
+                int len1 = 4996;
+
+                int slen = gziped.Length - ret;
+                writebuff = new byte[4996];
+                if (slen < 4996)
+                {
+                    len1 = slen;
+                    writebuff = new byte[slen];
+                }
+
+                System.Buffer.BlockCopy(id, 0, writebuff, 0, 4);
+                System.Buffer.BlockCopy(gziped, ret, writebuff, 4, len1 - 4);
+                ret += 4992;
+
+                output = TSAddinInCSServer.WtsApi32.WFVirtualChannelWrite(cmHandles, writebuff, writebuff.Length, ref win);
+
+
+                // Once the offset passes the end of the data, an 8-byte record holding the id and
+                // the fixed end marker is written.
+                if (ret > gziped.Length)
+                {
+                    byte[] lastData = new byte[8];
+                    System.Buffer.BlockCopy(id, 0, lastData, 0, 4);
+                    byte[] endMarker = System.BitConverter.GetBytes(554795);
+                    System.Buffer.BlockCopy(endMarker, 0, lastData, 4, 4);
+                    output = TSAddinInCSServer.WtsApi32.WFVirtualChannelWrite(cmHandles, lastData, lastData.Length, ref win);
+
+                }
+
+            }
+            // Reflects only the last write, not every chunk.
+            return output;
+
+
+        }
+
+        /// <summary>
+        /// Compresses a 1024-byte name header followed by the whole file into memory, then sends it
+        /// in one write. Failures are shown in a dialog and not reported to the caller.
+        /// </summary>
+        public static void SendData(string pathToFile, string filename)
+        {
+
+            try
+            {
+                cmHandles = TSAddinInCSServer.WtsApi32.WFVirtualChannelOpen(IntPtr.Zero, -1, "TSPrint");
+            }
+            catch (Exception e)
+            {
+                citrixexist = false;
+            }
+
+            try
+            {
+                //// ReadFile to MemoryStream-Use Gzip to COmpress the MemoryStream .. 
+                MemoryStream msstr = new MemoryStream();
+                GZipStream gzip = new GZipStream(msstr, CompressionMode.Compress, true);
+                FileStream fs = File.OpenRead(pathToFile);
+                byte[] dataBuff = new byte[1024];
+                // A file name whose UTF-8 form exceeds 1024 bytes throws here, and nothing is
+                // sent.
+                byte[] ba = StrToByteArray(filename + "x!2#$");
+                System.Array.Copy(ba, dataBuff, ba.Length);
+                byte[] dataZiped = new byte[1024];
+                int bytesRead = 0;
+
+                gzip.Write(dataBuff, 0, dataBuff.Length);
+
+                // Reads 1024 bytes at a time until end of file. An empty file sends only the
+                // header.
+                while ((bytesRead = fs.Read(dataZiped, 0, 1024)) != 0)
+                    gzip.Write(dataZiped, 0, bytesRead);
+
+                gzip.Close();
+
+                byte[] dataToSend = new byte[msstr.Length];
+                msstr.Position = 0;
+                msstr.Read(dataToSend, 0, (int)msstr.Length);
+
+                int iBytesWritten = 0;
+
+                fs.Close();
+
+                fs.Dispose();
+
+                fs = null;
+                gzip = null;
+
+                msstr.Close();
+
+                bool hm = true;
+
+                hm = TSAddinInCSServer.WtsApi32.WTSVirtualChannelWrite(mHandles, dataToSend, dataToSend.Length, ref iBytesWritten);
+
+                if (!hm && citrixexist)
+                {
+                    hm = SendDataCitrix(dataToSend);
+                }
+
+                if (!hm)
+                {
+                    TSAddinInCSServer.CommunicationError a = new TSAddinInCSServer.CommunicationError();
+                    a.ShowDialog();
+                }
+
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "TSPrint Send Data Error!", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+        }
+    }
+}
