@@ -135,10 +135,10 @@ namespace printManagement
 
                 int slen = gziped.Length - ret;
                 writebuff = new byte[4996];
-                if (slen < 4996)
+                if (slen < 4992)
                 {
-                    len1 = slen;
-                    writebuff = new byte[slen];
+                    len1 = slen + 4;
+                    writebuff = new byte[len1];
                 }
 
                 System.Buffer.BlockCopy(id, 0, writebuff, 0, 4);
@@ -148,9 +148,9 @@ namespace printManagement
                 output = TSAddinInCSServer.WtsApi32.WFVirtualChannelWrite(cmHandles, writebuff, writebuff.Length, ref win);
 
 
-                // Once the offset passes the end of the data, an 8-byte record holding the id and
+                // Once the offset reaches the end of the data, an 8-byte record holding the id and
                 // the fixed end marker is written.
-                if (ret > gziped.Length)
+                if (ret >= gziped.Length)
                 {
                     byte[] lastData = new byte[8];
                     System.Buffer.BlockCopy(id, 0, lastData, 0, 4);

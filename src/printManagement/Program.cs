@@ -626,7 +626,8 @@ namespace printManagement
         /// </summary>
         public static void setEnvFolders()
         {
-            RegistryKey child = Registry.Users.OpenSubKey(SID + "\\Volatile Environment");
+            // Without a SID the path would start with a backslash, which Mono's registry rejects.
+            RegistryKey child = String.IsNullOrEmpty(SID) ? null : Registry.Users.OpenSubKey(SID + "\\Volatile Environment");
            
             APPDATAFolderLocal = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             APPDATAFolderRoaming = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
