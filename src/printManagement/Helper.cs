@@ -183,12 +183,13 @@ namespace printManagement
                 citrixexist = false;
             }
 
+            FileStream fs = null;
             try
             {
                 //// ReadFile to MemoryStream-Use Gzip to COmpress the MemoryStream .. 
                 MemoryStream msstr = new MemoryStream();
                 GZipStream gzip = new GZipStream(msstr, CompressionMode.Compress, true);
-                FileStream fs = File.OpenRead(pathToFile);
+                fs = File.OpenRead(pathToFile);
                 byte[] dataBuff = new byte[1024];
                 // A file name whose UTF-8 form exceeds 1024 bytes throws here, and nothing is
                 // sent.
@@ -239,6 +240,7 @@ namespace printManagement
             }
             catch (Exception e)
             {
+                if (fs != null) fs.Close();
                 MessageBox.Show(e.Message, "TSPrint Send Data Error!", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }

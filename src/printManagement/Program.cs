@@ -206,8 +206,9 @@ namespace printManagement
 
                         // An argument is taken as the SID only if it is longer than 20 characters
                         // and no command flag has been set yet. A long file path after "send" is
-                        // therefore not mistaken for a SID, but one before it would be.
-                        if (param.Length > 20 && !isSend && !isOpen && !isOptions && !isLicense && !isMail && !isPrintAdobe)
+                        // therefore not mistaken for a SID, but one before it would be. The printer
+                        // name after the SID is never taken as the SID.
+                        if (param.Length > 20 && param != PrinterName && !isSend && !isOpen && !isOptions && !isLicense && !isMail && !isPrintAdobe)
                         {
                             SID = param;
                         }
@@ -226,7 +227,7 @@ namespace printManagement
                         RegistryKey child = Registry.Users.OpenSubKey(SID + "\\Software\\CTPW Data", true);
 
                         // If SID\Software cannot be opened either, CreateSubKey throws and the
-                        // outer catch ends the run without a message.
+                        // outer catch shows the error.
                         if (child == null)
                         {
                             child = Registry.Users.OpenSubKey(SID + "\\Software", true);
@@ -234,6 +235,8 @@ namespace printManagement
                             child.Close();
 
                         }
+                        else
+                            child.Close();
                         //end
 
                     }
@@ -270,7 +273,7 @@ namespace printManagement
 
                         // The file path is always taken from the second argument, whatever
                         // position the command had. With a single argument this throws, and the
-                        // outer catch ends the run silently.
+                        // outer catch shows the error.
                         if (!isOptions && !isLicense)
                             argLoc = args[1];
 
@@ -443,6 +446,7 @@ namespace printManagement
                                         
                                     }
 
+                                    File.Delete(printPDFName);
                             }
                             else if (executingPrinter == Printer.TEXT)
                             {
@@ -486,6 +490,7 @@ namespace printManagement
                 }
                 catch (Exception e)
                 {
+                    MessageBox.Show(e.Message);
                 }
            }
         }
@@ -544,7 +549,7 @@ namespace printManagement
 
 
                 // Loaded by reflection from the executable's folder. A missing DLL, type or method
-                // throws, and Main's catch ends the run silently.
+                // throws, and Main's catch shows the error.
                 DLL = Assembly.LoadFile(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\PrintCompression.dll");
                 CLType = DLL.GetType("PrintCompression.Main");
                 CLInstance = Activator.CreateInstance(CLType);

@@ -119,6 +119,12 @@ namespace printManagement.Tests
         }
 
         [Fact]
+        public void CommandWithoutItsFileShowsTheErrorAfterTheConsoleWarning()
+        {
+            Assert.Equal(new[] { "", "" }, Main("send"));
+        }
+
+        [Fact]
         public void UnlicensedCommandSendsNothing()
         {
             Assert.Equal(new[] { "" }, Main("options"));

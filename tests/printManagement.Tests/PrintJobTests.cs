@@ -52,14 +52,14 @@ namespace printManagement.Tests
         {
             string install = Path.Combine(Scratch, "QuaroRio", "TSPrint Server");
             Directory.CreateDirectory(install);
-            File.WriteAllText(Path.Combine(install, "printers.txt"), "[Printers]\nOffice=TSPrint Printer\n");
+            File.WriteAllText(Path.Combine(install, "printers.txt"), "[Printers]\nAccounting Office Printer=TSPrint Printer\n");
 
             Run(sid, "TSPrint Default");
-            Run(sid, "Office");
+            Run(sid, "Accounting Office Printer");
 
             string spool = Scratch + "\\tsprint\\";
             Assert.True(Directory.Exists(Path.Combine(Scratch, "tsprint")));
-            foreach (var printer in new Dictionary<string, string> { { "TSPrint Default", "printdefault" }, { "Office", "printdialog" } })
+            foreach (var printer in new Dictionary<string, string> { { "TSPrint Default", "printdefault" }, { "Accounting Office Printer", "printdialog" } })
             {
                 using (var key = Data().OpenSubKey(printer.Key))
                 {
