@@ -206,8 +206,8 @@ namespace printManagement
 
                         // An argument is taken as the SID only if it is longer than 20 characters
                         // and no command flag has been set yet. A long file path after "send" is
-                        // therefore not mistaken for a SID, but one before it would be. The printer
-                        // name after the SID is never taken as the SID.
+                        // therefore not mistaken for a SID, but one before it would be.
+                        // The printer name after the SID is never taken as the SID.
                         if (param.Length > 20 && param != PrinterName && !isSend && !isOpen && !isOptions && !isLicense && !isMail && !isPrintAdobe)
                         {
                             SID = param;
