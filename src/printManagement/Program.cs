@@ -30,7 +30,7 @@ namespace printManagement
 
         /// <summary>
         /// Each flag is set by its own argument, and more than one may be set.
-        /// handleRemaniningCases acts only on the first set flag in its own order.
+        /// handleRemainingCases acts only on the first set flag in its own order.
         /// </summary>
         public static bool isDefault = false, isSend = false, isPrintAdobe = false, isMail=false, isOpen=false, isOptions = false, isLicense = false;
         public static string argLoc = "";
@@ -287,7 +287,7 @@ namespace printManagement
                             }
                         }
                         //Only non print options commands
-                        handleRemaniningCases();
+                        handleRemainingCases();
                     }
                     else
                     {
@@ -500,7 +500,7 @@ namespace printManagement
         /// Runs exactly one command: the first set flag in the order send, open, print dialog,
         /// options, license, mail. The rest are ignored.
         /// </summary>
-        public static void handleRemaniningCases()
+        public static void handleRemainingCases()
         {
 
 

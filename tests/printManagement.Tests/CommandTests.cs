@@ -8,7 +8,7 @@ namespace printManagement.Tests
 {
     /// <summary>
     /// The user's commands as Main runs them once the licence check has passed: the flags and
-    /// argLoc set from the arguments, then handleRemaniningCases.
+    /// argLoc set from the arguments, then handleRemainingCases.
     /// </summary>
     public class CommandTests : ChannelTest
     {
@@ -33,7 +33,7 @@ namespace printManagement.Tests
             Program.isOpen = argument == "open";
             Program.isMail = argument == "mail";
 
-            Program.handleRemaniningCases();
+            Program.handleRemainingCases();
 
             var messages = Messages();
             Assert.Equal(2, messages.Count);
@@ -50,7 +50,7 @@ namespace printManagement.Tests
             Program.isPrintAdobe = true;
             Program.Password = "secret";
 
-            Program.handleRemaniningCases();
+            Program.handleRemainingCases();
 
             Assert.Equal(Method + "adobeprintdialogpasswordsecret" + Terminator, Head(Messages()[0]));
         }
@@ -60,7 +60,7 @@ namespace printManagement.Tests
         {
             Program.isOptions = true;
 
-            Program.handleRemaniningCases();
+            Program.handleRemainingCases();
 
             Assert.Equal(new[] { Method + "clientoptions" + Terminator }, Messages().Select(Head));
         }
@@ -72,7 +72,7 @@ namespace printManagement.Tests
             Channels(false, true);
             Program.isSend = true;
 
-            Program.handleRemaniningCases();
+            Program.handleRemainingCases();
 
             var messages = CitrixMessages().Select(Gunzip).ToList();
             Assert.Equal(2, messages.Count);
