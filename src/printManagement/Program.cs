@@ -73,7 +73,7 @@ namespace printManagement
             {
                 // Set when an argument starts with "S-" and is longer than 20 characters; the
                 // argument after it is then taken as PrinterName.
-                bool exception=false;
+                bool printerNameFollows=false;
 
                 try
                 {
@@ -82,9 +82,9 @@ namespace printManagement
                         // This check runs before the current argument is examined, so the flag
                         // only ever applies to the next argument. That argument still goes through
                         // every check below.
-                        if (exception == true)
+                        if (printerNameFollows == true)
                         {
-                            exception = false;
+                            printerNameFollows = false;
                             PrinterName = param;
                         }
                         // The length guard keeps Substring(0, 2) from throwing on one-character
@@ -96,7 +96,7 @@ namespace printManagement
                             {
                                 if (param.Length > 20)
                                 {
-                                    exception = true;
+                                    printerNameFollows = true;
 
                                 }
                             }
@@ -105,10 +105,10 @@ namespace printManagement
                         // Every argument is looked up as a key under [Printers] in printers.txt. A
                         // missing key reads as an empty string, so unmatched arguments leave
                         // executingPrinter unchanged.
-                        string pathHelp = installdir("printers.txt");
+                        string printersFile = installdir("printers.txt");
 
-                        IniFile myIni = new IniFile(pathHelp);
-                        string get = myIni.IniReadValue("Printers", param);
+                        IniFile printersIni = new IniFile(printersFile);
+                        string mappedPrinter = printersIni.IniReadValue("Printers", param);
 
                         // All keyword comparisons are case-insensitive because the argument is
                         // lowered first.
@@ -135,30 +135,30 @@ namespace printManagement
 
                         // A printers.txt mapping is checked after the fixed names, so within one
                         // argument it overrides them and keeps the argument itself as PrinterName.
-                        if (get == "TSPrint Default")
+                        if (mappedPrinter == "TSPrint Default")
                         {
                             executingPrinter = Printer.DEFAULTPRINTER;
                             PrinterName = param;
                         }
 
-                        if (get == "TSPrint Printer")
+                        if (mappedPrinter == "TSPrint Printer")
                         {
                             executingPrinter = Printer.DIALOG;
                             PrinterName = param;
                         }
 
-                        if (get == "TSPrint PDF")
+                        if (mappedPrinter == "TSPrint PDF")
                         {
                             executingPrinter = Printer.PDF;
                             PrinterName = param;
                         }
 
-                        if (get == "TSPrint User Defined")
+                        if (mappedPrinter == "TSPrint User Defined")
                         {
                             executingPrinter = Printer.UserDefined;
                             PrinterName = param;
                         }
-                        if (get == "TSPrint TEXT")
+                        if (mappedPrinter == "TSPrint TEXT")
                         {
                             executingPrinter = Printer.TEXT;
                             PrinterName = param;
@@ -340,11 +340,11 @@ namespace printManagement
                             // Only the first four bytes are read. If the file is shorter, the
                             // unread bytes stay zero and the job is treated as text. A missing
                             // file throws into the outer catch.
-                            BinaryReader stringReader = new BinaryReader(File.Open(printPDFName, FileMode.Open));
+                            BinaryReader headerReader = new BinaryReader(File.Open(printPDFName, FileMode.Open));
 
                             Byte[] FileHeader = new Byte[4];
-                            stringReader.Read(FileHeader, 0, 4);
-                            stringReader.Close();
+                            headerReader.Read(FileHeader, 0, 4);
+                            headerReader.Close();
 
                             bool textfile = false;
 
