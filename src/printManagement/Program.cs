@@ -700,12 +700,12 @@ namespace printManagement
 
 
 
-                RegistryKey print = Registry.Users.OpenSubKey(SID + "\\Software\\CTPW Data\\" + getPrinterRegistryName(), true);
-                string title = print.GetValue("Title", "Untitled Document").ToString();
+                RegistryKey createdPrinter = Registry.Users.OpenSubKey(SID + "\\Software\\CTPW Data\\" + getPrinterRegistryName(), true);
+                string title = createdPrinter.GetValue("Title", "Untitled Document").ToString();
 
 
                 if (title.Trim().Length == 0) title = "Untitled Document";
-                print.Close();
+                createdPrinter.Close();
                 if (title.Length > 100)
                 {
                     title = title.Substring(0, 100);
@@ -765,13 +765,13 @@ namespace printManagement
             }
             else
             {
-                RegistryKey child1 = Registry.Users.OpenSubKey(SID + "\\Software\\CTPW Data", true);
-                child1.CreateSubKey(getPrinterRegistryName());
-                child1.Close();
+                RegistryKey data = Registry.Users.OpenSubKey(SID + "\\Software\\CTPW Data", true);
+                data.CreateSubKey(getPrinterRegistryName());
+                data.Close();
 
-                RegistryKey print = Registry.Users.OpenSubKey(SID + "\\Software\\CTPW Data\\" + getPrinterRegistryName(), true);
-                print.SetValue("Temp File", newValue, RegistryValueKind.String);
-                print.Close();
+                RegistryKey createdPrinter = Registry.Users.OpenSubKey(SID + "\\Software\\CTPW Data\\" + getPrinterRegistryName(), true);
+                createdPrinter.SetValue("Temp File", newValue, RegistryValueKind.String);
+                createdPrinter.Close();
             }
 
 
@@ -859,8 +859,8 @@ namespace printManagement
         /// </summary>
         public static string installdir(string file)
         {           
-            string var = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
-            if (var == null) // 32-bit OS
+            string programFilesX86 = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
+            if (programFilesX86 == null) // 32-bit OS
             {
 
                 return System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles) // 32-bit process on 32-bit OS            
@@ -868,7 +868,7 @@ namespace printManagement
             }
             else // 64-bit OS
             {
-                return System.Environment.GetEnvironmentVariable("ProgramFiles(x86)")  // 32-bit process on 64-bit OS
+                return programFilesX86  // 32-bit process on 64-bit OS
                     + @"\QuaroRio\TSPrint Server\" + file;
             }
                        
@@ -883,22 +883,20 @@ namespace printManagement
         public static string getPrinterFolder(string folder)
         {
 
-            string regPath=APPDATAFolderRoaming + "\\myPDFprinting";
+            string printingFolder=APPDATAFolderRoaming + "\\myPDFprinting";
 
-            if (!System.IO.Directory.Exists(regPath))
+            if (!System.IO.Directory.Exists(printingFolder))
             {
-                System.IO.Directory.CreateDirectory(regPath);
-                System.IO.Directory.CreateDirectory(regPath + "\\default");
-                System.IO.Directory.CreateDirectory(regPath + "\\printdialog");
-                System.IO.Directory.CreateDirectory(regPath + "\\mail");
-                System.IO.Directory.CreateDirectory(regPath + "\\mailserver");
-                System.IO.Directory.CreateDirectory(regPath + "\\sendfile");
+                System.IO.Directory.CreateDirectory(printingFolder);
+                System.IO.Directory.CreateDirectory(printingFolder + "\\default");
+                System.IO.Directory.CreateDirectory(printingFolder + "\\printdialog");
+                System.IO.Directory.CreateDirectory(printingFolder + "\\mail");
+                System.IO.Directory.CreateDirectory(printingFolder + "\\mailserver");
+                System.IO.Directory.CreateDirectory(printingFolder + "\\sendfile");
 
             }
 
-            string path = APPDATAFolderRoaming + "\\myPDFprinting\\" + folder + @"\";
-
-            return path;
+            return APPDATAFolderRoaming + "\\myPDFprinting\\" + folder + @"\";
 
         }
 
