@@ -21,12 +21,12 @@ namespace printManagement
     {
         static Random rnd = new Random();
 
-        static IntPtr mHandle = TSAddinInCSServer.WtsApi32.WTSVirtualChannelOpen(IntPtr.Zero, -1, "TSsend");
-        static IntPtr mHandles = TSAddinInCSServer.WtsApi32.WTSVirtualChannelOpen(IntPtr.Zero, -1, "TSrecv");
+        static IntPtr tsSendHandle = TSAddinInCSServer.WtsApi32.WTSVirtualChannelOpen(IntPtr.Zero, -1, "TSsend");
+        static IntPtr tsRecvHandle = TSAddinInCSServer.WtsApi32.WTSVirtualChannelOpen(IntPtr.Zero, -1, "TSrecv");
 
         static bool citrixexist = true;
 
-        static IntPtr cmHandles;
+        static IntPtr citrixHandle;
 
 
         /// <summary>
@@ -39,14 +39,14 @@ namespace printManagement
             {
                 // Opened again on every call. If opening ever throws, citrixexist stays false for
                 // the rest of the process, because nothing sets it back.
-                cmHandles = TSAddinInCSServer.WtsApi32.WFVirtualChannelOpen(IntPtr.Zero, -1, "TSPrint");
+                citrixHandle = TSAddinInCSServer.WtsApi32.WFVirtualChannelOpen(IntPtr.Zero, -1, "TSPrint");
             }
             catch (Exception e)
             {
                 citrixexist = false;
             }
 
-            bool hm = false;
+            bool sent = false;
 
             try
             {
@@ -57,9 +57,8 @@ namespace printManagement
                 byte[] dataBuff = new byte[1024];
                 // Text whose UTF-8 form plus terminator exceeds 1024 bytes makes Array.Copy throw.
                 // The catch shows a message and false is returned.
-                byte[] ba = StrToByteArray(toSend + "x!2#$");
-                System.Array.Copy(ba, dataBuff, ba.Length);
-                byte[] dataZiped = new byte[1024];
+                byte[] textBytes = StrToByteArray(toSend + "x!2#$");
+                System.Array.Copy(textBytes, dataBuff, textBytes.Length);
                 // All 1024 bytes are compressed, so the zero padding after the text is part of
                 // every message.
                 gzip.Write(dataBuff, 0, dataBuff.Length);
@@ -76,18 +75,18 @@ namespace printManagement
 
                 System.GC.Collect();
 
-                hm = TSAddinInCSServer.WtsApi32.WTSVirtualChannelWrite(mHandles, dataToSend, dataToSend.Length, ref iBytesWritten);
+                sent = TSAddinInCSServer.WtsApi32.WTSVirtualChannelWrite(tsRecvHandle, dataToSend, dataToSend.Length, ref iBytesWritten);
 
                 // The fallback channel is tried only when the first write fails.
-                if (!hm && citrixexist)
+                if (!sent && citrixexist)
                 {
-                    hm = SendDataCitrix(dataToSend);
+                    sent = SendDataCitrix(dataToSend);
                 }
 
-                if (!hm)
+                if (!sent)
                 {
-                    TSAddinInCSServer.CommunicationError a = new TSAddinInCSServer.CommunicationError();
-                    a.ShowDialog();
+                    TSAddinInCSServer.CommunicationError errorDialog = new TSAddinInCSServer.CommunicationError();
+                    errorDialog.ShowDialog();
                     return false;
                 }
 
@@ -97,7 +96,7 @@ namespace printManagement
                 MessageBox.Show("Somethings gone wrong:\n" + e.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
-            return hm;
+            return sent;
         }
 
         public static byte[] StrToByteArray(string str)
@@ -116,47 +115,46 @@ namespace printManagement
         {
 
 
-            int win = 0;
-            int l = gziped.Length;
-            int ret = 0;
+            int bytesWritten = 0;
+            int offset = 0;
 
 
             byte[] writebuff;
             // The chunks and the end record of one message all carry this same id.
-            int rnmb = rnd.Next(1000, 100000);
+            int idNumber = rnd.Next(1000, 100000);
 
-            byte[] id = System.BitConverter.GetBytes(rnmb);
+            byte[] id = System.BitConverter.GetBytes(idNumber);
 
             bool output = false;
 
-            while (ret < gziped.Length)
+            while (offset < gziped.Length)
             {
-                int len1 = 4996;
+                int chunkLength = 4996;
 
-                int slen = gziped.Length - ret;
+                int remaining = gziped.Length - offset;
                 writebuff = new byte[4996];
-                if (slen < 4992)
+                if (remaining < 4992)
                 {
-                    len1 = slen + 4;
-                    writebuff = new byte[len1];
+                    chunkLength = remaining + 4;
+                    writebuff = new byte[chunkLength];
                 }
 
                 System.Buffer.BlockCopy(id, 0, writebuff, 0, 4);
-                System.Buffer.BlockCopy(gziped, ret, writebuff, 4, len1 - 4);
-                ret += 4992;
+                System.Buffer.BlockCopy(gziped, offset, writebuff, 4, chunkLength - 4);
+                offset += 4992;
 
-                output = TSAddinInCSServer.WtsApi32.WFVirtualChannelWrite(cmHandles, writebuff, writebuff.Length, ref win);
+                output = TSAddinInCSServer.WtsApi32.WFVirtualChannelWrite(citrixHandle, writebuff, writebuff.Length, ref bytesWritten);
 
 
                 // Once the offset reaches the end of the data, an 8-byte record holding the id and
                 // the fixed end marker is written.
-                if (ret >= gziped.Length)
+                if (offset >= gziped.Length)
                 {
                     byte[] lastData = new byte[8];
                     System.Buffer.BlockCopy(id, 0, lastData, 0, 4);
                     byte[] endMarker = System.BitConverter.GetBytes(554795);
                     System.Buffer.BlockCopy(endMarker, 0, lastData, 4, 4);
-                    output = TSAddinInCSServer.WtsApi32.WFVirtualChannelWrite(cmHandles, lastData, lastData.Length, ref win);
+                    output = TSAddinInCSServer.WtsApi32.WFVirtualChannelWrite(citrixHandle, lastData, lastData.Length, ref bytesWritten);
 
                 }
 
@@ -176,7 +174,7 @@ namespace printManagement
 
             try
             {
-                cmHandles = TSAddinInCSServer.WtsApi32.WFVirtualChannelOpen(IntPtr.Zero, -1, "TSPrint");
+                citrixHandle = TSAddinInCSServer.WtsApi32.WFVirtualChannelOpen(IntPtr.Zero, -1, "TSPrint");
             }
             catch (Exception e)
             {
@@ -193,17 +191,17 @@ namespace printManagement
                 byte[] dataBuff = new byte[1024];
                 // A file name whose UTF-8 form exceeds 1024 bytes throws here, and nothing is
                 // sent.
-                byte[] ba = StrToByteArray(filename + "x!2#$");
-                System.Array.Copy(ba, dataBuff, ba.Length);
-                byte[] dataZiped = new byte[1024];
+                byte[] nameBytes = StrToByteArray(filename + "x!2#$");
+                System.Array.Copy(nameBytes, dataBuff, nameBytes.Length);
+                byte[] readBuff = new byte[1024];
                 int bytesRead = 0;
 
                 gzip.Write(dataBuff, 0, dataBuff.Length);
 
                 // Reads 1024 bytes at a time until end of file. An empty file sends only the
                 // header.
-                while ((bytesRead = fs.Read(dataZiped, 0, 1024)) != 0)
-                    gzip.Write(dataZiped, 0, bytesRead);
+                while ((bytesRead = fs.Read(readBuff, 0, 1024)) != 0)
+                    gzip.Write(readBuff, 0, bytesRead);
 
                 gzip.Close();
 
@@ -222,19 +220,17 @@ namespace printManagement
 
                 msstr.Close();
 
-                bool hm = true;
+                bool sent = TSAddinInCSServer.WtsApi32.WTSVirtualChannelWrite(tsRecvHandle, dataToSend, dataToSend.Length, ref iBytesWritten);
 
-                hm = TSAddinInCSServer.WtsApi32.WTSVirtualChannelWrite(mHandles, dataToSend, dataToSend.Length, ref iBytesWritten);
-
-                if (!hm && citrixexist)
+                if (!sent && citrixexist)
                 {
-                    hm = SendDataCitrix(dataToSend);
+                    sent = SendDataCitrix(dataToSend);
                 }
 
-                if (!hm)
+                if (!sent)
                 {
-                    TSAddinInCSServer.CommunicationError a = new TSAddinInCSServer.CommunicationError();
-                    a.ShowDialog();
+                    TSAddinInCSServer.CommunicationError errorDialog = new TSAddinInCSServer.CommunicationError();
+                    errorDialog.ShowDialog();
                 }
 
             }
