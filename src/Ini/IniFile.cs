@@ -86,9 +86,9 @@ namespace Ini
 
                 //Write all lines to new file, w/o duplicates
                 writer.WriteLine("[Parameters]");
-                foreach (string now in hash.Keys)
+                foreach (string key in hash.Keys)
                 {
-                    writer.WriteLine(now + "=" + hash[now]);
+                    writer.WriteLine(key + "=" + hash[key]);
 
                 }
                 writer.Flush();
@@ -103,7 +103,7 @@ namespace Ini
         public string IniReadValue(string Section, string Key)
         {
             StringBuilder temp = new StringBuilder(255);
-            int i = GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
+            GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
             return temp.ToString();
         }
 
